@@ -1,0 +1,12 @@
+using UnityEngine;
+
+// DebugType enumeration
+public enum DebugType
+{
+	Console,
+	Memory,
+	System,	
+	Screen,		
+	Quality,	
+	Environment
+}
