@@ -10,7 +10,7 @@ namespace PrefabEvolution
     {
         public static T Create<T>() where T : class, new()
         {
-            return null;
+            return new T();
         }
 
         /// <summary>
