@@ -219,8 +219,10 @@ public class Scene
             s.AppendLine($"line {from} -> {to} alpha {r.color.a:0.00}");
         }
         CanvasGroup panel = UI.ButtonPanel.GetComponent<CanvasGroup>();
+        Button[] all = ButtonNames.Select(n => UI.ButtonPanel.transform.Find(n).GetComponent<Button>()).ToArray();
         s.AppendLine($"button panel alpha {panel.alpha:0.00} {(panel.interactable ? "takes clicks" : "takes no clicks")}; interactable: " +
-            string.Join(" ", ButtonNames.Where(n => UI.ButtonPanel.transform.Find(n).GetComponent<Button>().interactable)));
+            string.Join(" ", all.Where(b => b.interactable && b.gameObject.activeSelf).Select(b => b.name)) +
+            "; hidden: " + string.Join(" ", all.Where(b => !b.gameObject.activeSelf).Select(b => b.name)));
         return s.ToString();
     }
 }

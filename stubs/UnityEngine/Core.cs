@@ -74,7 +74,20 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        public void SetActive(bool value) => activeSelf = value;
+        // Scripts of an object that was inactive when they were added wake when it becomes active.
+        public void SetActive(bool value)
+        {
+            activeSelf = value;
+            if (activeInHierarchy) Wake();
+        }
+
+        void Wake()
+        {
+            foreach (Component c in components.ToArray())
+                if (c is MonoBehaviour b && !b.awake) { b.awake = true; b.Send("Awake"); }
+            foreach (Transform child in transform.children.ToArray())
+                if (child.gameObject.activeSelf) child.gameObject.Wake();
+        }
 
         public T GetComponent<T>() where T : Component
         {
@@ -87,7 +100,7 @@ namespace UnityEngine
         {
             var c = new T { gameObject = this };
             components.Add(c);
-            if (c is MonoBehaviour b) b.Send("Awake");
+            if (activeInHierarchy) Wake();
             return c;
         }
 
@@ -107,7 +120,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
-        internal bool started;
+        internal bool awake, started;
 
         public static void print(object message) => Console.WriteLine(message);
 
