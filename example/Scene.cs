@@ -218,11 +218,12 @@ public class Scene
             Vector2 from = line.transform.position, to = new Vector2(from.x + length * MathF.Cos(angle), from.y + length * MathF.Sin(angle));
             s.AppendLine($"line {from} -> {to} alpha {r.color.a:0.00}");
         }
-        CanvasGroup panel = UI.ButtonPanel.GetComponent<CanvasGroup>();
+        string Group(GameObject o) => $"{o.name} alpha {o.GetComponent<CanvasGroup>().alpha:0.00} {(o.GetComponent<CanvasGroup>().interactable ? "takes clicks" : "takes no clicks")}";
         Button[] all = ButtonNames.Select(n => UI.ButtonPanel.transform.Find(n).GetComponent<Button>()).ToArray();
-        s.AppendLine($"button panel alpha {panel.alpha:0.00} {(panel.interactable ? "takes clicks" : "takes no clicks")}; interactable: " +
+        s.AppendLine($"{Group(UI.gameObject)}, {Group(UI.ButtonPanel)}; interactable: " +
             string.Join(" ", all.Where(b => b.interactable && b.gameObject.activeSelf).Select(b => b.name)) +
             "; hidden: " + string.Join(" ", all.Where(b => !b.gameObject.activeSelf).Select(b => b.name)));
+        s.AppendLine($"screen type {CameraController.ScreenType}, antialiasing {QualitySettings.antiAliasing}, camera size {Camera.orthographicSize:0.00}");
         return s.ToString();
     }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name;
+        public virtual string name { get; set; }
         public HideFlags hideFlags;
         internal bool destroyed;
 
@@ -111,6 +111,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         internal override bool IsDestroyed => gameObject.destroyed;
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
     }
