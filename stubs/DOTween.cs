@@ -18,7 +18,7 @@ namespace DG.Tweening
 {
     using DG.Tweening.Core;
 
-    public enum Ease { OutQuad, Linear, InOutSine, InBack }
+    public enum Ease { Linear, InOutSine, InBack }
 
     public delegate void TweenCallback();
 
@@ -26,7 +26,7 @@ namespace DG.Tweening
     {
         internal object target;
         internal float delay, duration, elapsed;
-        internal Ease ease = Ease.OutQuad;
+        internal Ease ease = Ease.Linear;
         internal TweenCallback onComplete;
         internal bool isPlaying = true, isComplete, killed;
 
@@ -62,10 +62,9 @@ namespace DG.Tweening
             const float back = 1.70158f;
             switch (ease)
             {
-                case Ease.Linear: return f;
                 case Ease.InOutSine: return -(MathF.Cos(MathF.PI * f) - 1) / 2;
                 case Ease.InBack: return (back + 1) * f * f * f - back * f * f;
-                default: return f * (2 - f);
+                default: return f;
             }
         }
     }
@@ -156,7 +155,7 @@ namespace DG.Tweening
 
         public static Sequence Sequence()
         {
-            var s = new Sequence { ease = Ease.Linear };
+            var s = new Sequence();
             Active.Add(s);
             return s;
         }

@@ -20,8 +20,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
 
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
-
-    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
@@ -34,7 +32,7 @@ namespace UnityEngine.UI
         public Color color = new Color(1, 1, 1, 1);
     }
 
-    public class Button : Behaviour, IPointerClickHandler
+    public class Button : Behaviour
     {
         public bool interactable = true;
         public Events.UnityEvent onClick = new Events.UnityEvent();
