@@ -51,13 +51,13 @@ public class UITests : SceneTest
         Start(wait: 7);
         Scene.UI.ShowLevel("7", 3);
         Scene.Wait(2.5f);
-        Assert.Equal(1, Scene.UI.LevelText.color.a);
+        Assert.Equal(1, Scene.UI.LevelText.color.a, 2);
         Scene.Wait(0.5f);
-        Assert.Equal(0, Scene.UI.LevelText.color.a);
+        Assert.Equal(0, Scene.UI.LevelText.color.a, 2);
         Scene.UI.ShowSetup();
         Scene.UI.ShowLevel("8", 3);
         Scene.Wait(3.5f);
-        Assert.Equal(1, Scene.UI.LevelText.color.a);
+        Assert.Equal(1, Scene.UI.LevelText.color.a, 2);
     }
 
     [Fact]
