@@ -80,8 +80,8 @@ namespace DG.Tweening
 
         internal override void Goto(float t)
         {
-            if (t < delay || isComplete || killed) return;
-            float local = t - delay;
+            if (isComplete || killed) return;
+            float local = t;
             int passed = duration <= 0 ? loops : (int)(local / duration);
             while (_loop < passed && _loop < loops)
             {
