@@ -81,8 +81,7 @@ namespace DG.Tweening
         internal override void Goto(float t)
         {
             if (isComplete || killed) return;
-            float local = t;
-            int passed = duration <= 0 ? loops : (int)(local / duration);
+            int passed = duration <= 0 ? loops : (int)(t / duration);
             while (_loop < passed && _loop < loops)
             {
                 Run(duration);
@@ -93,7 +92,7 @@ namespace DG.Tweening
                 }
             }
             if (_loop >= loops) Complete();
-            else Run(local - _loop * duration);
+            else Run(t - _loop * duration);
         }
 
         void Run(float t)
