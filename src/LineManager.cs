@@ -43,8 +43,10 @@ public class LineManager : MonoBehaviour {
 			// The line sprite is tiled along its length, so its width is the point distance
 			// divided by the sprite unit length of 0.63 times the disc scale.
 			Lines_TypeA[_indexA].GetComponent<SpriteRenderer>().size=new Vector2(tmpDis*(1f/(.63f*GameManager.get.Scale)),_TiledH);
+			DOTween.Kill(Lines_TypeA[_indexA]);
 			Sequence s2 = DOTween.Sequence();
 			s2.Pause();
+			s2.SetTarget(Lines_TypeA[_indexA]);
 			// Each loop fades in after a short delay, holds for ktime and fades out; the sequence
 			// is kept so StopLines can kill it.
 			s2.Append(Lines_TypeA[_indexA].GetComponent<SpriteRenderer>().DOFade(1, dtime).SetDelay(.15f));
@@ -53,7 +55,7 @@ public class LineManager : MonoBehaviour {
 			s2.Play();
 			_ls.Add(s2);
 			// Line objects are reused round-robin, so showing more lines than the pool holds takes
-			// over the oldest.
+			// over the oldest, whose sequence is killed above.
 			_indexA++;
 			if(_indexA>=Lines_TypeA.Length){
 				_indexA=0;

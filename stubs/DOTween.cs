@@ -205,7 +205,7 @@ namespace DG.Tweening
             return s;
         }
 
-        internal static Tweener SetTarget(this Tweener t, object target) { t.target = target; return t; }
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
     }
 
     public static class TweenExtensions
