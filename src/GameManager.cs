@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour
 				{
 					// Generated levels derive the start spin from the summed magnitude in slot 4:
 					// a sum of 17 is odd, giving -0.01 * 37 = -0.37 per frame.
-					_veR = (_randParamArr[4] % 2 == 0 ? .01f : -.01f) * ((float)_randParamArr[4] + 20);
+					_veR = (_randParamArr[4] % 2 == 0 ? .01f : -.01f) * (_randParamArr[4] + 20);
 				}
 				Ball_Move(_veR, _curSelectDisk);
 			}
@@ -120,7 +120,7 @@ public class GameManager : MonoBehaviour
 		// toward zero from either side.
 		if (Mathf.Abs(_veR) < .02f)
 		{
-			_veR = (0f);
+			_veR = 0f;
 			JudgeBallsOver(false);
 		}
 		else
@@ -258,7 +258,6 @@ public class GameManager : MonoBehaviour
 			_randParamArr = tmpNum;
 		}
 
-		var tmpS = new List<int>(_randParamArr);
 		// Slot 4 is added to hold the summed magnitudes of the four disc values; code reading
 		// index 4 expects it, so Max above 4 would overwrite a disc value.
 		_randParamArr.Add(0);
@@ -276,7 +275,7 @@ public class GameManager : MonoBehaviour
 		{
 			for (int i = 0; i < _len; i++)
 			{
-				Balls[i].transform.eulerAngles = (Vector3.zero);
+				Balls[i].transform.eulerAngles = Vector3.zero;
 				Balls[i].Ro(-_level5_angles[GameDataManager.gameParam.curSelect - 1][i]);
 				_PBalls.Add(Balls[i]);
 				// The list is reversed after every add, not once, so the order ends up interleaved
@@ -288,7 +287,7 @@ public class GameManager : MonoBehaviour
 		{
 			for (int i = 0; i < _len; i++)
 			{
-				Balls[i].transform.eulerAngles = (Vector3.zero);
+				Balls[i].transform.eulerAngles = Vector3.zero;
 				// Start angle for generated levels: value 5 with sum 20 at i = 2 gives 180 + 360 *
 				// 1 = 540 degrees.
 				Balls[i].Ro((_randParamArr[i] / 10f) * 360f + 360f * ((i * _randParamArr[4]) / 40f));
@@ -302,8 +301,6 @@ public class GameManager : MonoBehaviour
 		_curPithes = new List<int>() {  0,0,0,0,0};
 		// The pitch set changes every LevelGap levels and wraps around the nine sets.
 		int[] tmpP = _musicPitches[(index / LevelGap) % _musicPitches.Length];
-		tmpS.Sort();
-		tmpS.Reverse();
 		for (int i = 0; i < _len; i++)
 		{
 			// The note assignment rotates by level number, so the same set sounds in a different
@@ -315,7 +312,7 @@ public class GameManager : MonoBehaviour
 		//第一关的提示
 		if (GameDataManager.gameParam.curSelect == 1)
 		{
-			var t = GameObject.Instantiate(Guid1, MNode.transform);
+			GameObject.Instantiate(Guid1, MNode.transform);
 		}
 		//----------------------------------
 	}
@@ -436,10 +433,10 @@ public class GameManager : MonoBehaviour
 	{
 		_inChange = false;
 		_veT = Time.time;
-		_veR = (0f);
+		_veR = 0f;
 		_veRarr.Clear();
-		_isDown = (true);
-		_curSelectDisk = id; ;
+		_isDown = true;
+		_curSelectDisk = id;
 		LineManager.get.HideLines(LineManager.LineType_A, .1f);
 		DOTween.Kill(curD);
 		curD.ColorChangeByIndex(id, .5f);
@@ -510,7 +507,7 @@ public class GameManager : MonoBehaviour
 		// never start a free spin.
 		if (Mathf.Abs(_veR) < 1.55f)
 		{
-			_veR = (0f);
+			_veR = 0f;
 		}
 
 		_veRarr.Clear();
@@ -670,7 +667,7 @@ public class GameManager : MonoBehaviour
 			}
 		}
 		MainUI.get.OpenButton();
-		_isGameStart = (1);
+		_isGameStart = 1;
 	}
 
 	public void PlaySound(int id, float v = .9f)
@@ -769,8 +766,8 @@ public class GameManager : MonoBehaviour
 		if (isOnline)
 		{
 			MainUI.get.CloseButton();
-			_isGameStart = (2);
-			_veR = (0);
+			_isGameStart = 2;
+			_veR = 0;
 			Sequence ActionSequence = DOTween.Sequence();
 			ActionSequence.Pause();
 			for (int i = 1; i < _PRos.Count; i++)
@@ -789,7 +786,7 @@ public class GameManager : MonoBehaviour
 			// The callbacks share one counter, so each draws the next link in the order they fire
 			// rather than capturing i.
 			int tt2 = 1;
-			for (int i = (1); i < _PBalls.Count; i++)
+			for (int i = 1; i < _PBalls.Count; i++)
 			{
 				ActionSequence.InsertCallback(.4f + (i - 1) * .15f, () =>
 				{
@@ -811,7 +808,7 @@ public class GameManager : MonoBehaviour
 		else
 		{
 			LineManager.get.StopLines();
-			for (int i = (1); i < _PBalls.Count; i++)
+			for (int i = 1; i < _PBalls.Count; i++)
 			{
 				// The first and last links depend on one bend check only; inner links show as good
 				// if either neighboring bend passed.
