@@ -68,7 +68,7 @@ public class Ball : MonoBehaviour
         _isMoved = true;
         // Angle change since the last move event. _Oz is then reset so each call sends only the
         // increment.
-        _Oc = (_Oz - MUtilsox.Instance.GetDegree2D(G.GetTouchToWorldPoint(0), transform.position));
+        _Oc = _Oz - MUtilsox.Instance.GetDegree2D(G.GetTouchToWorldPoint(0), transform.position);
         GameManager.get.Ball_Move(_Oc, id);
         _Oz = MUtilsox.Instance.GetDegree2D(G.GetTouchToWorldPoint(0), transform.position);
     }

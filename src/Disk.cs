@@ -108,11 +108,11 @@ public class Disk : MonoBehaviour
         if (isCover)
         {
             Other.SetActive(false);
-            MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 2.5f, (count, max) => { MainUI.get.ShowLevel((GameDataManager.gameParam.curSelect).ToString(), 4f); }, false, false, 0, false);
+            MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 2.5f, (count, max) => { MainUI.get.ShowLevel(GameDataManager.gameParam.curSelect.ToString(), 4f); }, false, false, 0, false);
         }
         else
         {
-            MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 1f, (count, max) => { MainUI.get.ShowLevel((GameDataManager.gameParam.curSelect).ToString(), 4f); }, false, false, 0, false);
+            MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 1f, (count, max) => { MainUI.get.ShowLevel(GameDataManager.gameParam.curSelect.ToString(), 4f); }, false, false, 0, false);
         }
 
         // Index of the largest random value, used as the reference ring for colouring.
@@ -207,7 +207,7 @@ public class Disk : MonoBehaviour
         // Starts at 0.38 scale and grows to full size over 3 seconds; Other is hidden only after
         // the growth ends.
         transform.localScale = new Vector3(0.38f, 0.38f, 1);
-        transform.DOScale(new Vector3(1, 1, 1), 3)
+        transform.DOScale(Vector3.one, 3)
           .SetEase(Ease.InOutSine).OnComplete(() => { Other.SetActive(false); });
         CenterSPCover.GetComponent<SpriteRenderer>().DOFade(0, 3.3f).SetEase(Ease.Linear);
 

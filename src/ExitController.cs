@@ -12,7 +12,7 @@ public class ExitController : Singleton_Normal<ExitController>
 	{
 		escapeTimes = 0;
 		// Kept across scene loads.
-		Object.DontDestroyOnLoad(base.gameObject);
+		Object.DontDestroyOnLoad(gameObject);
 	}
 
 	private void Update()
@@ -27,8 +27,7 @@ public class ExitController : Singleton_Normal<ExitController>
 			escapeTimes++;
 			if (escapeTimes == 1)
 			{
-				string message = string.Empty;
-				message = ((Application.systemLanguage != SystemLanguage.ChineseSimplified) ? ((Application.systemLanguage != SystemLanguage.ChineseTraditional) ? ((Application.systemLanguage != SystemLanguage.Japanese) ? ((Application.systemLanguage != SystemLanguage.Russian) ? ((Application.systemLanguage != SystemLanguage.Portuguese) ? "Press again to EXIT" : "Tem certeza de que quer sair do jogo") : "Вы действительно хотите выйти из игры") : "本当に閉じるませんか") : "確認要退出嗎") : "确认要退出么");
+				string message = ((Application.systemLanguage != SystemLanguage.ChineseSimplified) ? ((Application.systemLanguage != SystemLanguage.ChineseTraditional) ? ((Application.systemLanguage != SystemLanguage.Japanese) ? ((Application.systemLanguage != SystemLanguage.Russian) ? ((Application.systemLanguage != SystemLanguage.Portuguese) ? "Press again to EXIT" : "Tem certeza de que quer sair do jogo") : "Вы действительно хотите выйти из игры") : "本当に閉じるませんか") : "確認要退出嗎") : "确认要退出么");
 				UM_NotificationController.Instance.ShowNotificationPoup(string.Empty, message);
 			}
 			if (escapeTimes > 1)

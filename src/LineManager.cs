@@ -37,7 +37,7 @@ public class LineManager : MonoBehaviour {
 		case "ALine":
 			Lines_TypeA[_indexA].transform.position=P1;
 			Vector3 tmpV=Lines_TypeA[_indexA].transform.eulerAngles;
-			tmpV.z=MUtilsox.Instance.GetDegree2D((Vector2)P1,(Vector2)P2);
+			tmpV.z=MUtilsox.Instance.GetDegree2D(P1,P2);
 			Lines_TypeA[_indexA].transform.eulerAngles=tmpV;
 			float tmpDis=Vector2.Distance(P1,P2);
 			// The line sprite is tiled along its length, so its width is the point distance
