@@ -120,19 +120,19 @@ public class Disk : MonoBehaviour
 
     }
 
-    public void ColorChangeByIndex(int _index,float _time)
+    public void ColorChangeByIndex(int index,float _time)
     {
 
         int res;//距离
         int curColIndex;//现在的值理当前色值索引
 
-        int value = GameManager.get.RandParamArr[_index];
+        int value = GameManager.get.RandParamArr[index];
         List<int> numList = new List<int>();
 
         float more = 0;
         for (int i = 0; i < GameManager.get.DiskLen; i++)
         {
-            // Distances are measured from the value at _index, which has distance 0 and always
+            // Distances are measured from the value at index, which has distance 0 and always
             // takes rank 0, palette entry 1.
             numList.Add(Mathf.Abs(value - GameManager.get.RandParamArr[i]));
         }

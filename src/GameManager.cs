@@ -42,7 +42,7 @@ public class GameManager : MonoBehaviour
 	private float _veR, _veT;
 	private float _adMax=5, _adParam;
 	private List<int> _randParamArr = new List<int>();
-	private List<int> _curPithes;
+	private List<int> _curPitches;
 	private int[][] _musicPitches = new int[9][]{
 		new int[5] { 19,12,14,15,17},
 		new int[4] {17,10,18,15},
@@ -298,14 +298,14 @@ public class GameManager : MonoBehaviour
 
 		//----------------------------------
 		//-----------初始化 音阶------------
-		_curPithes = new List<int>() {  0,0,0,0,0};
+		_curPitches = new List<int>() {  0,0,0,0,0};
 		// The pitch set changes every LevelGap levels and wraps around the nine sets.
 		int[] tmpP = _musicPitches[(index / LevelGap) % _musicPitches.Length];
 		for (int i = 0; i < _len; i++)
 		{
 			// The note assignment rotates by level number, so the same set sounds in a different
 			// disc order each level.
-			_curPithes[(GameDataManager.gameParam.curSelect + i) % _len] = tmpP[i];
+			_curPitches[(GameDataManager.gameParam.curSelect + i) % _len] = tmpP[i];
 		}
 
 
@@ -676,7 +676,7 @@ public class GameManager : MonoBehaviour
 		{
 			// Pitch 22 plays the sample unchanged; each step is a semitone, so 34 doubles the
 			// rate.
-			AudioController.Instance.SoundPlay("PianoG", v, Mathf.Pow(2, ((_curPithes[id]) - 22) / 12f), .35f);
+			AudioController.Instance.SoundPlay("PianoG", v, Mathf.Pow(2, (_curPitches[id] - 22) / 12f), .35f);
 		}
 	}
 
